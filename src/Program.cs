@@ -128,10 +128,9 @@ namespace BackupConsole
                 if (!string.IsNullOrEmpty(num))
                 {
                     sb.Append("_" + num);
-                    // One more byte for each appended character of "_0" would make two; only one
-                    // is added, so CbData stays one short of the two-character suffix plus
-                    // terminator.
-                    cds.CbData = cds.CbData + 1;
+                    // One more byte for each appended character of "_0", so CbData still counts
+                    // the terminator, e.g. "False_0" gives 7 + 1 = 8.
+                    cds.CbData = cds.CbData + ("_" + num).Length;
                 }
                 cds.LpData = sb.ToString();
                 LogApp.Instance.Error(string.Format("cds.LpData:{0}\ncds.CbData:{1}", sb.ToString(), cds.CbData));
