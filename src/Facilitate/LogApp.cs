@@ -28,8 +28,9 @@ namespace Facilitate
         private void Write(string level, string message)
         {
             string folder = Path.Combine(AppContext.BaseDirectory, "Log");
+            DateTime now = DateTime.Now;
             Directory.CreateDirectory(folder);
-            File.AppendAllText(Path.Combine(folder, DateTime.Now.ToString("yyyyMMdd") + ".log"), string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}{3}", DateTime.Now, level, message, Environment.NewLine));
+            File.AppendAllText(Path.Combine(folder, now.ToString("yyyyMMdd") + ".log"), string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}{3}", now, level, message, Environment.NewLine));
         }
     }
 }
