@@ -49,14 +49,13 @@ namespace BackupConsole
                 if (arrayArgs.Length > 6 && !string.IsNullOrEmpty(arrayArgs[6]))
                 {
                     LogApp.Instance.Info(arrayArgs[6]);
-                    hWnd = FindWindow(null, arrayArgs[6].ToString());
+                    hWnd = FindWindow(null, arrayArgs[6]);
                     // A caller that names its own window gets the result with a "_0" suffix, e.g.
                     // "True_0".
                     num = "0";
                 }
 
-                Copydatastruct cds;
-                cds = new Copydatastruct();
+                Copydatastruct cds = new Copydatastruct();
 
                 FileInfo fileInfo = null;
                 try
@@ -65,10 +64,9 @@ namespace BackupConsole
                 }
                 catch (Exception ex)
                 {
-                    fileInfo = null;
                     LogApp.Instance.Error(ex);
                 }
-                StringBuilder sb = new StringBuilder();;
+                StringBuilder sb = new StringBuilder();
                 // Any of a failed backup, an unreadable path, a missing file or a zero-length file
                 // counts as failure.
                 if (!isBackUpDB || fileInfo == null || !fileInfo.Exists || fileInfo.Length == 0)
@@ -96,13 +94,13 @@ namespace BackupConsole
                     //调用程序的窗口句柄不为空时才发送信息
                     if (hWnd != 0)
                     {
-                        byte[] sarr = System.Text.Encoding.Default.GetBytes(string.Format("False"));
+                        byte[] sarr = System.Text.Encoding.Default.GetBytes("False");
 
                         // Both outcomes use 100 as the message tag; the text alone says True or
                         // False.
                         cds.DwData = (IntPtr)100;
 
-                        sb.Append(string.Format("False"));
+                        sb.Append("False");
 
                         int len = sarr.Length;
                         // CbData counts the ANSI bytes of the text plus one for the terminating
@@ -115,11 +113,11 @@ namespace BackupConsole
                 {
                     if (hWnd != 0)
                     {
-                        byte[] sarr = System.Text.Encoding.Default.GetBytes(string.Format("True"));
+                        byte[] sarr = System.Text.Encoding.Default.GetBytes("True");
 
                         cds.DwData = (IntPtr)100;
 
-                        sb.Append(string.Format("True"));
+                        sb.Append("True");
 
                         int len = sarr.Length;
                         cds.CbData = len + 1;
