@@ -94,7 +94,7 @@ namespace BackupConsole
                     //调用程序的窗口句柄不为空时才发送信息
                     if (hWnd != 0)
                     {
-                        byte[] sarr = System.Text.Encoding.Default.GetBytes("False");
+                        byte[] bytes = Encoding.Default.GetBytes("False");
 
                         // Both outcomes use 100 as the message tag; the text alone says True or
                         // False.
@@ -102,10 +102,9 @@ namespace BackupConsole
 
                         sb.Append("False");
 
-                        int len = sarr.Length;
                         // CbData counts the ANSI bytes of the text plus one for the terminating
                         // null, e.g. "False" gives 5 + 1 = 6.
-                        cds.CbData = len + 1;
+                        cds.CbData = bytes.Length + 1;
                     }
                     LogApp.Instance.Error(string.Format("BackupConsole exception:{0}", resources["DBBackUpException"]));
                 }
@@ -113,14 +112,13 @@ namespace BackupConsole
                 {
                     if (hWnd != 0)
                     {
-                        byte[] sarr = System.Text.Encoding.Default.GetBytes("True");
+                        byte[] bytes = Encoding.Default.GetBytes("True");
 
                         cds.DwData = (IntPtr)100;
 
                         sb.Append("True");
 
-                        int len = sarr.Length;
-                        cds.CbData = len + 1;
+                        cds.CbData = bytes.Length + 1;
                     }
                 }
                 if (!string.IsNullOrEmpty(num))
