@@ -39,7 +39,7 @@ namespace BackupConsole
                 // boolean.
                 string[] arrayArgs = args[0].Replace("|space|", " ").Replace("|split|", "|").Split('|');
                 DBFunction dbFunction = new DBFunction();
-                bool isBackUpDB = dbFunction.BackUpDB((BRILALIN.Facilitate.DBNameEnum)Convert.ToInt32(arrayArgs[0]), arrayArgs[1], arrayArgs[2], arrayArgs[3], arrayArgs[4], Convert.ToBoolean(arrayArgs[5]));
+                bool isBackUpDB = dbFunction.BackUpDB((DBNameEnum)Convert.ToInt32(arrayArgs[0]), arrayArgs[1], arrayArgs[2], arrayArgs[3], arrayArgs[4], Convert.ToBoolean(arrayArgs[5]));
 
                 string fileName = dbFunction._idbFunction.FileName.Replace("\"", string.Empty);
 
